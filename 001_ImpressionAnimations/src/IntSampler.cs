@@ -1,0 +1,61 @@
+using System;
+
+namespace Impression.Animations
+{
+    /// <summary>
+    /// A sampler to change value of target for a given elapsed time.
+    /// </summary>
+    public class IntSampler : Sampler<int>
+    {
+        /// <summary>
+        /// Animation curve for a key.
+        /// </summary>
+        private Curve _curve;
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="getter">Getter of target value.</param>
+        /// <param name="setter">Setter of target value.</param>
+        public IntSampler(Func<int> getter, Action<int> setter)
+            : base(getter, setter)
+        {
+        }
+
+        /// <summary>
+        /// Sets animation curve for a key.
+        /// </summary>
+        /// <param name="key">Animation curve key.</param>
+        /// <param name="value">Animation curve value.</param>
+        /// <returns>True when sampler uses curve, otherwise false.</returns>
+        public override bool SetCurve(string key, Curve value)
+        {
+            // Check animation key.
+            if (string.IsNullOrEmpty(key))
+            {
+                // Set curve.
+                _curve = value;
+                // The curve is accepted only for a null or empty key. Suffixed keys return false.
+                return true;
+            }
+            
+            // Another curve not found.
+            return false;
+        }
+
+        /// <summary>
+        /// Evaluates sample value for a given elapsed time.
+        /// </summary>
+        /// <param name="elapsedTime">Elapsed time in seconds.</param>
+        /// <returns>Sample value.</returns>
+        protected override int GetSampleValue(float elapsedTime)
+        {
+            // Check whether a curve is available.
+            if (_curve != null)
+                return (int)_curve.Evaluate(elapsedTime);
+            // The cast above truncates toward zero, so 2.7 gives 2 and -2.7 gives -2. Without a
+            // curve, the current value is written back.
+            return GetOriginalValue();
+        }
+    }
+}

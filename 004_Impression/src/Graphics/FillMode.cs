@@ -1,0 +1,11 @@
+namespace Impression.Graphics
+{
+    /// <summary>
+    /// Wireframe draws triangle edges only, while Solid fills the triangles.
+    /// </summary>
+    public enum FillMode
+    {
+        Solid,
+        Wireframe,
+    }
+}
