@@ -86,7 +86,7 @@ namespace Impression.Animations
         {
             // Shortest path wraps the target, then folds any per-axis turn larger than 180 degrees
             // into the opposite direction. Each axis is folded independently.
-            if ( RotateType == RotateType.SHORTEST_PATH )
+            if ( RotateType == RotateType.Short )
             {
                 // Only targets above 360 are wrapped, e.g. 370 becomes 10; a target of 360, a
                 // negative target and from are left as they are.

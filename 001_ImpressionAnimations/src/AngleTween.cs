@@ -81,7 +81,7 @@ namespace Impression.Animations
         {
             // Shortest path wraps the target, then turns the other way round whenever the plain
             // difference is larger than 180 degrees.
-            if ( RotateType == RotateType.SHORTEST_PATH )
+            if ( RotateType == RotateType.Short )
             {
                 // Only targets above 360 are wrapped, e.g. 725 becomes 5; a target of 360, a
                 // negative target and from are left as they are.

@@ -25,14 +25,14 @@ namespace Impression.Animations
         protected override Color2 UpdatePosition(float elapsedTime , Color2 from , Color2 transition , float duration)
         {
             return new Color2(
-                new Color( Ease.Invoke( elapsedTime , from.A.R / 255 , transition.A.R / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.G / 255 , transition.A.G / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.B / 255 , transition.A.B / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.A / 255 , transition.A.A / 255 , duration ) ) ,
-                new Color( Ease.Invoke( elapsedTime , from.B.R / 255 , transition.B.R / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.G / 255 , transition.B.G / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.B / 255 , transition.B.B / 255 , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.A / 255 , transition.B.A / 255 , duration ) ) );
+                new Color( Ease.Invoke( elapsedTime , from.A.R / 255f , transition.A.R / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.G / 255f , transition.A.G / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.B / 255f , transition.A.B / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.A / 255f , transition.A.A / 255f , duration ) ) ,
+                new Color( Ease.Invoke( elapsedTime , from.B.R / 255f , transition.B.R / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.G / 255f , transition.B.G / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.B / 255f , transition.B.B / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.A / 255f , transition.B.A / 255f , duration ) ) );
         }
 
         /// <summary>

@@ -1,0 +1,7 @@
+namespace Impression
+{
+    public enum DisplayOrientation
+    {
+        Default
+    }
+}

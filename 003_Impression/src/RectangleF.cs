@@ -1,0 +1,21 @@
+namespace Impression
+{
+    /// <summary>
+    /// A rectangle of floats: top-left corner and size.
+    /// </summary>
+    public struct RectangleF
+    {
+        public float X;
+        public float Y;
+        public float Width;
+        public float Height;
+
+        public RectangleF(float x, float y, float width, float height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+    }
+}
