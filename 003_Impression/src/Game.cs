@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Impression.Content;
 
 namespace Impression
 {
@@ -10,6 +11,7 @@ namespace Impression
     {
         readonly GameServiceContainer _services = new GameServiceContainer();
         readonly GamePlatform _platform;
+        readonly ContentManager _content;
         readonly Stopwatch _clock = new Stopwatch();
         TimeSpan _lastTime;
         bool _exited;
@@ -17,11 +19,18 @@ namespace Impression
         public Game()
         {
             _platform = new LinuxAndMacGamePlatform(this);
+            _content = new ContentManager(_services, "Content");
+            _services.AddService(typeof(ContentManager), _content);
         }
 
         public GameServiceContainer Services
         {
             get { return _services; }
+        }
+
+        public ContentManager Content
+        {
+            get { return _content; }
         }
 
         public GameView View
