@@ -155,7 +155,7 @@ namespace Impression.Animations
                             if (_speed > 0.0f)
                                 _elapsedTime -= totalSeconds;
                             else
-                                _elapsedTime = totalSeconds - _elapsedTime;
+                                _elapsedTime = totalSeconds + _elapsedTime;
                             break;
                         case LoopType.Pingpong:
                             // Reflects off the end it reached. For a 2 s clip, elapsed 2.3 moving

@@ -333,12 +333,12 @@ namespace Impression.Animations
         }
 
         /// <summary>
-        /// The transition is measured from the current position, so the tween keeps going from
-        /// where it is toward the new target.
+        /// The transition is measured from the start, so the tween replays from there toward the
+        /// new target.
         /// </summary>
         public void Reset(T to)
         {
-            transition = UpdateTransition(to, position);
+            transition = UpdateTransition(to, from);
             Reset();
         }
 
