@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using Impression.Audio;
+using Impression.Content;
+using Impression.Data;
 using OpenTK.Audio.OpenAL;
 using Xunit;
 
@@ -167,6 +170,36 @@ namespace Impression.Tests
             }
 
             Assert.Contains("Failed to play sound effect", error.ToString());
+        }
+
+        [Fact]
+        public void SoundEffectAssetLoadsByNameAndItsDataRoundTrips()
+        {
+            var game = new Game();
+            game.Content.RootDirectory = ContentTests.WriteAsset("beep", typeof(SoundEffect), w =>
+            {
+                w.Write((short)2);
+                w.Write(22050);
+                w.Write(8820);
+                w.Write(new byte[8820]);
+            });
+            var effect = game.Content.Load<SoundEffect>("beep");
+            Assert.Equal("beep", effect.Name);
+            Assert.Equal(ALFormat.Stereo16, effect.Format);
+            Assert.Equal(TimeSpan.FromMilliseconds(100), effect.Duration);
+
+            var element = new XElement("sound");
+            new Serializer().Serialize(element, effect);
+            Assert.Equal("beep", element.Value);
+            Assert.Same(effect, new Deserializer(game).Deserialize<SoundEffect>(element));
+
+            var unnamed = new XElement("sound");
+            new Serializer().Serialize(unnamed, new SoundEffect(new byte[4], 22050, AudioChannels.Mono));
+            Assert.Equal("", unnamed.Value);
+            Assert.Null(new Deserializer(game).Deserialize<SoundEffect>(unnamed));
+
+            game.Services.RemoveService(typeof(ContentManager));
+            Assert.Throws<InvalidOperationException>(() => new Deserializer(game).Deserialize<SoundEffect>(element));
         }
     }
 }
