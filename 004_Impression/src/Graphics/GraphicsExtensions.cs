@@ -122,5 +122,47 @@ namespace Impression.Graphics
             if (startIndex < 0 || elementCount < 0 || startIndex + elementCount > data.Length)
                 throw new ArgumentOutOfRangeException("elementCount");
         }
+
+        /// <summary>
+        /// The element size of an index type: SixteenBits for short and ushort, ThirtyTwoBits for
+        /// int and uint.
+        /// </summary>
+        public static IndexElementSize ConvertToIndexElementSize(Type indexType)
+        {
+            if (indexType == typeof(short) || indexType == typeof(ushort))
+                return IndexElementSize.SixteenBits;
+            if (indexType == typeof(int) || indexType == typeof(uint))
+                return IndexElementSize.ThirtyTwoBits;
+            throw new ArgumentException("Index type must be short, ushort, int or uint.", "indexType");
+        }
+
+        /// <summary>
+        /// The declaration of a vertex struct that implements IVertexType.
+        /// </summary>
+        public static VertexDeclaration CreateVertexDeclarationFromType(Type vertexType)
+        {
+            if (!vertexType.IsValueType || !typeof(IVertexType).IsAssignableFrom(vertexType))
+                throw new ArgumentException("Vertex type must be a struct that implements IVertexType.", "vertexType");
+            return ((IVertexType)Activator.CreateInstance(vertexType)).VertexDeclaration;
+        }
+
+        /// <summary>
+        /// Combines the hashes of every component of the vertex's fields, so equal vertices hash
+        /// alike. The vectors' own hashes are not used: Mono hashes a struct by its first field.
+        /// </summary>
+        public static int GetHash(this VertexPositionNormalTextureTexture vertex)
+        {
+            float[] values =
+            {
+                vertex.Position.X, vertex.Position.Y, vertex.Position.Z,
+                vertex.Normal.X, vertex.Normal.Y, vertex.Normal.Z,
+                vertex.TextureCoordinate0.X, vertex.TextureCoordinate0.Y,
+                vertex.TextureCoordinate1.X, vertex.TextureCoordinate1.Y,
+            };
+            int hash = 17;
+            foreach (float value in values)
+                hash = unchecked(hash * 31 + value.GetHashCode());
+            return hash;
+        }
     }
 }

@@ -1,0 +1,62 @@
+using System;
+using System.Runtime.InteropServices;
+using OpenTK.Graphics.OpenGL;
+
+namespace Impression.Graphics
+{
+    /// <summary>
+    /// Vertices in a GL array buffer of VertexCount times the declaration's stride bytes.
+    /// </summary>
+    public class VertexBuffer
+    {
+        internal int GLBufferHandle;
+
+        public VertexBuffer(GraphicsDevice graphicsDevice, VertexDeclaration vertexDeclaration, int vertexCount, BufferUsage bufferUsage)
+            : this(graphicsDevice, vertexDeclaration, vertexCount, bufferUsage, false) { }
+
+        /// <summary>
+        /// A dynamic buffer tells GL that its data will be set often.
+        /// </summary>
+        protected VertexBuffer(GraphicsDevice graphicsDevice, VertexDeclaration vertexDeclaration, int vertexCount, BufferUsage bufferUsage, bool dynamic)
+        {
+            GraphicsDevice = graphicsDevice;
+            VertexDeclaration = vertexDeclaration;
+            VertexCount = vertexCount;
+            BufferUsage = bufferUsage;
+
+            FrameworkDispatcher.Invoke(delegate
+            {
+                int currentBuffer;
+                GL.GetInteger(GetPName.ArrayBufferBinding, out currentBuffer);
+                GL.GenBuffers(1, out GLBufferHandle);
+                GL.BindBuffer(BufferTarget.ArrayBuffer, GLBufferHandle);
+                GL.BufferData(BufferTarget.ArrayBuffer, (IntPtr)(vertexCount * vertexDeclaration.VertexStride), IntPtr.Zero,
+                    dynamic ? BufferUsageHint.DynamicDraw : BufferUsageHint.StaticDraw);
+                GL.BindBuffer(BufferTarget.ArrayBuffer, currentBuffer);
+            });
+        }
+
+        public GraphicsDevice GraphicsDevice { get; private set; }
+
+        public VertexDeclaration VertexDeclaration { get; private set; }
+
+        public int VertexCount { get; private set; }
+
+        public BufferUsage BufferUsage { get; private set; }
+
+        /// <summary>
+        /// Uploads the data from the start of the buffer.
+        /// </summary>
+        public void SetData<T>(T[] data) where T : struct
+        {
+            FrameworkDispatcher.Invoke(delegate
+            {
+                int currentBuffer;
+                GL.GetInteger(GetPName.ArrayBufferBinding, out currentBuffer);
+                GL.BindBuffer(BufferTarget.ArrayBuffer, GLBufferHandle);
+                GL.BufferSubData(BufferTarget.ArrayBuffer, IntPtr.Zero, (IntPtr)(data.Length * Marshal.SizeOf(typeof(T))), data);
+                GL.BindBuffer(BufferTarget.ArrayBuffer, currentBuffer);
+            });
+        }
+    }
+}
