@@ -9,7 +9,7 @@ namespace Impression.Graphics
 
         private readonly VertexElement[] _elements;
 
-        public VertexDeclaration(int vertexStride, params VertexElement[] elements)
+        public VertexDeclaration(int vertexStride, VertexElement[] elements)
         {
             _vertexStride = vertexStride;
             _elements = elements;
