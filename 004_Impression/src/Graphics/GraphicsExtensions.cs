@@ -119,7 +119,7 @@ namespace Impression.Graphics
         {
             if (data == null)
                 throw new ArgumentNullException("data");
-            if (startIndex < 0 || elementCount < 0 || startIndex + elementCount > data.Length)
+            if (startIndex < 0 || elementCount < 0 || elementCount > data.Length - startIndex)
                 throw new ArgumentOutOfRangeException("elementCount");
         }
     }
