@@ -45,7 +45,10 @@ namespace Impression
                     OnIdle();
                 }
             }
-            _view.Form.Close();
+            // A window that was closed already is gone, and closing it again is an X error that
+            // ends the process.
+            if (_view.Form.Exists)
+                _view.Form.Close();
         }
 
         public override void Exit()
