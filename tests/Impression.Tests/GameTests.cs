@@ -121,6 +121,20 @@ namespace Impression.Tests
         }
 
         [Fact]
+        public void InvokeFromAnotherThreadWaitsForTheNextUpdate()
+        {
+            int ranOn = 0;
+            var worker = new Thread(() => FrameworkDispatcher.Invoke(() => ranOn = Thread.CurrentThread.ManagedThreadId));
+            worker.Start();
+
+            Assert.False(worker.Join(100));
+            Assert.Equal(0, ranOn);
+            while (!worker.Join(10))
+                FrameworkDispatcher.Update();
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, ranOn);
+        }
+
+        [Fact]
         public void ApplyChangesResizesTheWindowAndResetsTheDevice()
         {
             var game = new Game();
