@@ -45,13 +45,13 @@ namespace Impression.Tests
             }
         }
 
-        [DllImport("libX11")]
+        [DllImport("libX11.so.6")]
         static extern IntPtr XGetImage(IntPtr display, IntPtr drawable, int x, int y, uint width, uint height, UIntPtr planeMask, int format);
 
-        [DllImport("libX11")]
+        [DllImport("libX11.so.6")]
         static extern UIntPtr XGetPixel(IntPtr image, int x, int y);
 
-        [DllImport("libX11")]
+        [DllImport("libX11.so.6")]
         static extern int XDestroyImage(IntPtr image);
 
         /// <summary>
