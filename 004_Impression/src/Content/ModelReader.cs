@@ -4,7 +4,7 @@ namespace Impression.Content
 {
     public class ModelReader : ContentTypeReader<Model>
     {
-        #region Construstor
+        #region Constructor
 
         public ModelReader()
             : base() { }
