@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using OpenTK.Graphics.OpenGL;
 
 namespace Impression.Graphics
@@ -121,6 +122,41 @@ namespace Impression.Graphics
                 throw new ArgumentNullException("data");
             if (startIndex < 0 || elementCount < 0 || elementCount > data.Length - startIndex)
                 throw new ArgumentOutOfRangeException("elementCount");
+        }
+
+        /// <summary>
+        /// Makes a GL buffer of the given size on the target, static or dynamic, and leaves the
+        /// previously bound buffer bound.
+        /// </summary>
+        public static int CreateGLBuffer(BufferTarget target, GetPName binding, int size, bool dynamic)
+        {
+            int buffer = 0;
+            FrameworkDispatcher.Invoke(delegate
+            {
+                int currentBuffer;
+                GL.GetInteger(binding, out currentBuffer);
+                GL.GenBuffers(1, out buffer);
+                GL.BindBuffer(target, buffer);
+                GL.BufferData(target, (IntPtr)size, IntPtr.Zero, dynamic ? BufferUsageHint.DynamicDraw : BufferUsageHint.StaticDraw);
+                GL.BindBuffer(target, currentBuffer);
+            });
+            return buffer;
+        }
+
+        /// <summary>
+        /// Uploads the data from the start of the buffer, and leaves the previously bound buffer
+        /// bound.
+        /// </summary>
+        public static void SetGLBufferData<T>(BufferTarget target, GetPName binding, int buffer, T[] data) where T : struct
+        {
+            FrameworkDispatcher.Invoke(delegate
+            {
+                int currentBuffer;
+                GL.GetInteger(binding, out currentBuffer);
+                GL.BindBuffer(target, buffer);
+                GL.BufferSubData(target, IntPtr.Zero, (IntPtr)(data.Length * Marshal.SizeOf(typeof(T))), data);
+                GL.BindBuffer(target, currentBuffer);
+            });
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using OpenTK.Graphics.OpenGL;
 
 namespace Impression.Graphics
@@ -24,16 +23,7 @@ namespace Impression.Graphics
             IndexCount = indexCount;
             BufferUsage = bufferUsage;
 
-            FrameworkDispatcher.Invoke(delegate
-            {
-                int currentBuffer;
-                GL.GetInteger(GetPName.ElementArrayBufferBinding, out currentBuffer);
-                GL.GenBuffers(1, out GLBufferHandle);
-                GL.BindBuffer(BufferTarget.ElementArrayBuffer, GLBufferHandle);
-                GL.BufferData(BufferTarget.ElementArrayBuffer, (IntPtr)(indexCount * (indexElementSize == IndexElementSize.SixteenBits ? 2 : 4)), IntPtr.Zero,
-                    dynamic ? BufferUsageHint.DynamicDraw : BufferUsageHint.StaticDraw);
-                GL.BindBuffer(BufferTarget.ElementArrayBuffer, currentBuffer);
-            });
+            GLBufferHandle = GraphicsExtensions.CreateGLBuffer(BufferTarget.ElementArrayBuffer, GetPName.ElementArrayBufferBinding, indexCount * (indexElementSize == IndexElementSize.SixteenBits ? 2 : 4), dynamic);
         }
 
         public GraphicsDevice GraphicsDevice { get; private set; }
@@ -49,14 +39,7 @@ namespace Impression.Graphics
         /// </summary>
         public void SetData<T>(T[] data) where T : struct
         {
-            FrameworkDispatcher.Invoke(delegate
-            {
-                int currentBuffer;
-                GL.GetInteger(GetPName.ElementArrayBufferBinding, out currentBuffer);
-                GL.BindBuffer(BufferTarget.ElementArrayBuffer, GLBufferHandle);
-                GL.BufferSubData(BufferTarget.ElementArrayBuffer, IntPtr.Zero, (IntPtr)(data.Length * Marshal.SizeOf(typeof(T))), data);
-                GL.BindBuffer(BufferTarget.ElementArrayBuffer, currentBuffer);
-            });
+            GraphicsExtensions.SetGLBufferData(BufferTarget.ElementArrayBuffer, GetPName.ElementArrayBufferBinding, GLBufferHandle, data);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using OpenTK.Graphics.OpenGL;
 
 namespace Impression.Graphics
@@ -24,16 +23,7 @@ namespace Impression.Graphics
             VertexCount = vertexCount;
             BufferUsage = bufferUsage;
 
-            FrameworkDispatcher.Invoke(delegate
-            {
-                int currentBuffer;
-                GL.GetInteger(GetPName.ArrayBufferBinding, out currentBuffer);
-                GL.GenBuffers(1, out GLBufferHandle);
-                GL.BindBuffer(BufferTarget.ArrayBuffer, GLBufferHandle);
-                GL.BufferData(BufferTarget.ArrayBuffer, (IntPtr)(vertexCount * vertexDeclaration.VertexStride), IntPtr.Zero,
-                    dynamic ? BufferUsageHint.DynamicDraw : BufferUsageHint.StaticDraw);
-                GL.BindBuffer(BufferTarget.ArrayBuffer, currentBuffer);
-            });
+            GLBufferHandle = GraphicsExtensions.CreateGLBuffer(BufferTarget.ArrayBuffer, GetPName.ArrayBufferBinding, vertexCount * vertexDeclaration.VertexStride, dynamic);
         }
 
         public GraphicsDevice GraphicsDevice { get; private set; }
@@ -49,14 +39,7 @@ namespace Impression.Graphics
         /// </summary>
         public void SetData<T>(T[] data) where T : struct
         {
-            FrameworkDispatcher.Invoke(delegate
-            {
-                int currentBuffer;
-                GL.GetInteger(GetPName.ArrayBufferBinding, out currentBuffer);
-                GL.BindBuffer(BufferTarget.ArrayBuffer, GLBufferHandle);
-                GL.BufferSubData(BufferTarget.ArrayBuffer, IntPtr.Zero, (IntPtr)(data.Length * Marshal.SizeOf(typeof(T))), data);
-                GL.BindBuffer(BufferTarget.ArrayBuffer, currentBuffer);
-            });
+            GraphicsExtensions.SetGLBufferData(BufferTarget.ArrayBuffer, GetPName.ArrayBufferBinding, GLBufferHandle, data);
         }
     }
 }
