@@ -56,7 +56,7 @@ namespace Impression
 
         /// <summary>
         /// Creates the device, initializes and loads the game, then runs the loop until the game
-        /// exits.
+        /// exits and disposes the platform, which ends the toolkit's input thread.
         /// </summary>
         public void Run()
         {
@@ -68,6 +68,7 @@ namespace Impression
 
             _clock.Start();
             _platform.Run();
+            _platform.Dispose();
         }
 
         public void Exit()

@@ -89,13 +89,16 @@ namespace Impression.Tests
         }
 
         [Fact]
-        public void RunReturnsAfterExit()
+        public void RunReturnsAfterExitAndDisposesThePlatform()
         {
             int shutdowns = 0;
             Action onShutdown = () => shutdowns++;
             FrameworkDispatcher.OnShutdown += onShutdown;
             var game = new FramesGame(false);
+            Toolkit toolkit = Toolkit.Init();
             game.Run();
+            // The platform's Dispose ends the toolkit, so the next Init makes a new one.
+            Assert.NotSame(toolkit, Toolkit.Init());
             FrameworkDispatcher.OnShutdown -= onShutdown;
             game.Graphics.Dispose();
 
@@ -112,7 +115,9 @@ namespace Impression.Tests
             Action onShutdown = () => shutdowns++;
             FrameworkDispatcher.OnShutdown += onShutdown;
             var game = new FramesGame(true);
+            Toolkit toolkit = Toolkit.Init();
             game.Run();
+            Assert.NotSame(toolkit, Toolkit.Init());
             FrameworkDispatcher.OnShutdown -= onShutdown;
             game.Graphics.Dispose();
 
