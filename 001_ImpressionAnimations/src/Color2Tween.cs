@@ -20,19 +20,21 @@ namespace Impression.Animations
 
         /// <summary>
         /// All eight channels share elapsedTime and duration, so both colours start and finish
-        /// together.
+        /// together. Each channel eases by its signed change to the end colour, since the
+        /// transition's bytes wrap.
         /// </summary>
         protected override Color2 UpdatePosition(float elapsedTime , Color2 from , Color2 transition , float duration)
         {
+            Color2 end = UpdateEndPosition( from , transition );
             return new Color2(
-                new Color( Ease.Invoke( elapsedTime , from.A.R / 255f , transition.A.R / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.G / 255f , transition.A.G / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.B / 255f , transition.A.B / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.A.A / 255f , transition.A.A / 255f , duration ) ) ,
-                new Color( Ease.Invoke( elapsedTime , from.B.R / 255f , transition.B.R / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.G / 255f , transition.B.G / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.B / 255f , transition.B.B / 255f , duration ) ,
-                           Ease.Invoke( elapsedTime , from.B.A / 255f , transition.B.A / 255f , duration ) ) );
+                new Color( Ease.Invoke( elapsedTime , from.A.R / 255f , ( end.A.R - from.A.R ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.G / 255f , ( end.A.G - from.A.G ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.B / 255f , ( end.A.B - from.A.B ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.A.A / 255f , ( end.A.A - from.A.A ) / 255f , duration ) ) ,
+                new Color( Ease.Invoke( elapsedTime , from.B.R / 255f , ( end.B.R - from.B.R ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.G / 255f , ( end.B.G - from.B.G ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.B / 255f , ( end.B.B - from.B.B ) / 255f , duration ) ,
+                           Ease.Invoke( elapsedTime , from.B.A / 255f , ( end.B.A - from.B.A ) / 255f , duration ) ) );
         }
 
         /// <summary>

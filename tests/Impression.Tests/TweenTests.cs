@@ -234,6 +234,8 @@ namespace Impression.Tests
 
             tween.Update(1f, 1f);
             Assert.Equal(Rgba(50, 100, 25, 127), tween.Position.A);
+            // Falling channels ease down too.
+            Assert.Equal(Rgba(150, 100, 150, 128), tween.Position.B);
             tween.Update(1f, 2f);
             Assert.Equal(to, tween.Position);
         }
