@@ -145,6 +145,9 @@ namespace Impression.Animations
                     {
                         _stateIndexes.Remove(state.Name);
                         _states.RemoveAt(i);
+                        // The states after it move down one place.
+                        for (int j = i; j < _states.Count; j++)
+                            _stateIndexes[_states[j].Name] = j;
                     }
                     else
                     {

@@ -170,6 +170,25 @@ namespace Impression.Tests
         }
 
         [Fact]
+        public void StatesAfterARemovedQueuedCopyStillPlayByName()
+        {
+            var sprite = new Sprite();
+            var animation = Walk(sprite, LoopType.Once);
+            animation.Play("walk");
+            animation.PlayQueued("walk");
+            animation.AddClip(Clip(1f, LoopType.Loop, 100f, 110f), "jump");
+
+            animation.Update(2.5f);
+            animation.Update(2.5f);
+            Assert.Equal(2, animation.GetStateCount());
+
+            Assert.True(animation.Play("jump"));
+            animation.Update(0.5f);
+            animation.Sample();
+            Assert.Equal(105f, sprite.Position.X, 0.001f);
+        }
+
+        [Fact]
         public void StopHaltsAndPlayResumesAndResetRewinds()
         {
             var sprite = new Sprite();
