@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Impression.Content;
 using Impression.Graphics;
+using OpenTK.Graphics.OpenGL;
 using StbImageWriteSharp;
 using Xunit;
 
@@ -53,6 +54,24 @@ namespace Impression.Tests
             var largeBack = new int[large.Length];
             mipmapped.GetData(largeBack);
             Assert.Equal(large, largeBack);
+        }
+
+        [Fact]
+        public void RegionsOfAMipLevelAreReadWithThatLevelsWidth()
+        {
+            GraphicsDevice device = CreateGraphics(new Game()).GraphicsDevice;
+            var texture = new Texture2D(device, 8, 4, true, SurfaceFormat.Color);
+            int[] level1 = Pixels(8, 1);
+            texture.SetData(1, null, level1, 0, 8);
+            var part = new int[4];
+            texture.GetData(1, new Rectangle(1, 0, 2, 2), part, 0, 4);
+            Assert.Equal(new[] { level1[1], level1[2], level1[5], level1[6] }, part);
+
+            var cube = new TextureCube(device, 4, true, SurfaceFormat.Color);
+            int[] face1 = Pixels(4, 1);
+            cube.SetData(CubeMapFace.NegativeY, 1, null, face1, 0, 4);
+            cube.GetData(CubeMapFace.NegativeY, 1, new Rectangle(1, 0, 1, 2), part, 0, 2);
+            Assert.Equal(new[] { face1[1], face1[3] }, part.Take(2));
         }
 
         [Fact]

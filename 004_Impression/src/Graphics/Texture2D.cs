@@ -362,13 +362,14 @@ namespace Impression.Graphics
 				{
 					throw new NotImplementedException();
 				}
-				// With bounds, the whole level is read into a buffer of _width * _height elements,
-				// and the rectangle is copied out row by row with a stride of bounds.Width. For
-				// bounds (2,1,3,2) on an 8-wide texture, data[0..2] comes from array[10..12] and
+				// With bounds, the whole level is read into a buffer of the level's own size, and
+				// the rectangle is copied out row by row with a stride of bounds.Width. For
+				// bounds (2,1,3,2) on an 8-wide level, data[0..2] comes from array[10..12] and
 				// data[3..5] from array[18..20].
 				if (bounds.HasValue)
 				{
-					T[] array = new T[_width * _height];
+					int levelWidth = Math.Max(_width >> level, 1);
+					T[] array = new T[levelWidth * Math.Max(_height >> level, 1)];
 					GL.GetTexImage(TextureTarget.Texture2D, level, _glPixelFormat, _glPixelType, array);
 					int num = 0;
 					int num2 = 0;
@@ -376,7 +377,7 @@ namespace Impression.Graphics
 					{
 						for (int j = bounds.Value.X; j < bounds.Value.X + bounds.Value.Width; j++)
 						{
-							data[num * bounds.Value.Width + num2] = array[i * _width + j];
+							data[num * bounds.Value.Width + num2] = array[i * levelWidth + j];
 							num2++;
 						}
 						num++;

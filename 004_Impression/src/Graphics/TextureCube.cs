@@ -326,9 +326,10 @@ namespace Impression.Graphics
 				}
 				if (bounds.HasValue)
 				{
-					// Reads the whole face into a Size*Size buffer and copies the bounded
-					// rectangle out row by row, with a stride of bounds.Width.
-					T[] array = new T[Size * Size];
+					// Reads the whole face at this level into a buffer of its own size and copies
+					// the bounded rectangle out row by row, with a stride of bounds.Width.
+					int levelSize = Math.Max(Size >> level, 1);
+					T[] array = new T[levelSize * levelSize];
 					GL.GetTexImage(gLCubeFace, level, _glPixelFormat, _glPixelType, array);
 					int num = 0;
 					int num2 = 0;
@@ -336,7 +337,7 @@ namespace Impression.Graphics
 					{
 						for (int j = bounds.Value.X; j < bounds.Value.X + bounds.Value.Width; j++)
 						{
-							data[num * bounds.Value.Width + num2] = array[i * Size + j];
+							data[num * bounds.Value.Width + num2] = array[i * levelSize + j];
 							num2++;
 						}
 						num++;
