@@ -75,6 +75,26 @@ namespace Impression.Tests
         }
 
         [Fact]
+        public void RegionsOfCompressedTexturesAreWritten()
+        {
+            GraphicsDevice device = CreateGraphics(new Game()).GraphicsDevice;
+            byte[] block = { 0x00, 0xF8, 0x1F, 0x00, 0x55, 0xAA, 0x55, 0xAA };
+            var stored = new byte[32];
+
+            var texture = new Texture2D(device, 8, 8, false, SurfaceFormat.Dxt1);
+            texture.SetData(0, new Rectangle(4, 0, 4, 4), block, 0, 8);
+            GL.BindTexture(TextureTarget.Texture2D, texture.GLTextureHandle);
+            GL.GetCompressedTexImage(TextureTarget.Texture2D, 0, stored);
+            Assert.Equal(block, stored.Skip(8).Take(8));
+
+            var cube = new TextureCube(device, 8, false, SurfaceFormat.Dxt1);
+            cube.SetData(CubeMapFace.PositiveZ, 0, new Rectangle(0, 4, 4, 4), block, 0, 8);
+            GL.BindTexture(TextureTarget.TextureCubeMap, cube.GLTextureHandle);
+            GL.GetCompressedTexImage(TextureTarget.TextureCubeMapPositiveZ, 0, stored);
+            Assert.Equal(block, stored.Skip(16).Take(8));
+        }
+
+        [Fact]
         public void Texture2DDataRefusesMissingOrTooShortArrays()
         {
             var texture = new Texture2D(CreateGraphics(new Game()).GraphicsDevice, 4, 3);

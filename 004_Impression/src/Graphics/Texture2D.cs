@@ -204,7 +204,7 @@ namespace Impression.Graphics
 				{
 					if (useRegion)
 					{
-						GL.CompressedTexSubImage2D(TextureTarget.Texture2D, level, x, y, w, h, _glPixelFormat, dataLength - startBytes, data2);
+						GL.CompressedTexSubImage2D(TextureTarget.Texture2D, level, x, y, w, h, (PixelFormat)_glInternalFormat, dataLength - startBytes, data2);
 					}
 					else
 					{
