@@ -220,6 +220,47 @@ namespace Impression.Tests
         }
 
         [Fact]
+        public void DxtAssetLevelsAreDecodedAtTheirOwnSizeWithoutS3tc()
+        {
+            var game = new Game();
+            CreateGraphics(game);
+            // Red, green, blue and white solid blocks: code 0 everywhere gives colour 0.
+            ushort[] colors = { 0xF800, 0x07E0, 0x001F, 0xFFFF };
+            game.Content.RootDirectory = ContentTests.WriteAsset("dxt1levels", typeof(Texture2D), w =>
+            {
+                w.Write((int)SurfaceFormat.Dxt1); w.Write(8); w.Write(8); w.Write(4);
+                for (int level = 0; level < 4; level++)
+                {
+                    int blocks = level == 0 ? 4 : 1;
+                    w.Write(blocks * 8);
+                    for (int i = 0; i < blocks; i++)
+                    {
+                        w.Write(colors[level]); w.Write((ushort)0); w.Write(0u);
+                    }
+                }
+            });
+
+            // The device's extension list, as GraphicsCapabilities keeps it, without S3TC or DXT1.
+            var extensions = typeof(GraphicsCapabilities).GetField("_extensions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            extensions.SetValue(null, string.Empty);
+            try
+            {
+                var texture = game.Content.Load<Texture2D>("dxt1levels");
+                Assert.Equal(SurfaceFormat.Color, texture.SurfaceFormat);
+                var level1 = new Color[16];
+                var level3 = new Color[1];
+                texture.GetData(1, null, level1, 0, 16);
+                texture.GetData(3, null, level3, 0, 1);
+                Assert.All(level1, c => Assert.Equal(new Color(0, 1, 0, 1), c));
+                Assert.Equal(new Color(1, 1, 1, 1), level3[0]);
+            }
+            finally
+            {
+                extensions.SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void DecodeDxt1GivesFourColorAndThreeColorBlocksCutToSize()
         {
             var blocks = new MemoryStream();

@@ -74,23 +74,26 @@ namespace Impression.Content
                     }
                 }
 
-                // Formats with no case here are uploaded exactly as read.
+                // Formats with no case here are uploaded exactly as read. Each level is decoded
+                // at its own size, which halves per level but never drops below 1.
                 if (convertRequired)
                 {
+                    int levelWidth = Math.Max(width >> level, 1);
+                    int levelHeight = Math.Max(height >> level, 1);
                     switch (format)
                     {
                         case Graphics.SurfaceFormat.Dxt1:
-                            data = DxtDecoder.DecodeDxt1(data, width, height);
+                            data = DxtDecoder.DecodeDxt1(data, levelWidth, levelHeight);
                             // The upload length comes from the decoded array, because it differs
                             // from the compressed size read from the stream.
                             dataSize = data.Length;
                             break;
                         case Graphics.SurfaceFormat.Dxt3:
-                            data = DxtDecoder.DecodeDxt3(data, width, height);
+                            data = DxtDecoder.DecodeDxt3(data, levelWidth, levelHeight);
                             dataSize = data.Length;
                             break;
                         case Graphics.SurfaceFormat.Dxt5:
-                            data = DxtDecoder.DecodeDxt5(data, width, height);
+                            data = DxtDecoder.DecodeDxt5(data, levelWidth, levelHeight);
                             dataSize = data.Length;
                             break;
                     }
