@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
@@ -86,6 +87,13 @@ namespace Impression.Tests
                 Assert.Equal(SoundState.Stopped, instance.State);
                 instance.Dispose();
             }
+
+            // An effect made from a slice of a larger array plays that slice.
+            byte[] samples = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
+            using (var slice = new SoundEffect(samples, 4, 6, 22050, AudioChannels.Mono, 0, 0))
+            {
+                Assert.Equal(new byte[] { 5, 6, 7, 8, 9, 10 }, slice.Data.Take(slice.Size));
+            }
         }
 
         [Fact]
@@ -148,6 +156,12 @@ namespace Impression.Tests
 
                 Assert.Equal(1f, instance.Pan, 3);
                 Assert.Equal(0.25f, instance.Volume, 3);
+
+                // An emitter where the listener stands is heard straight ahead at full volume.
+                instance.Apply3D(new AudioListener(), new AudioEmitter());
+                Assert.Equal(0f, instance.Pan);
+                Assert.Equal(0f, instance.Pitch);
+                Assert.Equal(1f, instance.Volume);
             }
         }
 

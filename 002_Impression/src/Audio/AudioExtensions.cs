@@ -8,7 +8,8 @@ namespace Impression.Audio
     {
         /// <summary>
         /// Pan is the cosine between the listener's side axis, Cross(Forward, Up), and the
-        /// direction to the emitter. It is within [-1, 1] and is 0 straight ahead or behind.
+        /// direction to the emitter. It is within [-1, 1] and is 0 straight ahead or behind, and
+        /// when the emitter stands where the listener does, which has no direction.
         /// </summary>
         public static void Calculate3D(
             AudioListener listener,
@@ -21,7 +22,7 @@ namespace Impression.Audio
         {
             var path = emitter.Position - listener.Position;
             
-            pan = Vector3.Dot(
+            pan = path.Length() == 0.0f ? 0.0f : Vector3.Dot(
                 Vector3.Normalize(Vector3.Cross(listener.Forward, listener.Up)),
                 Vector3.Normalize(emitter.Position - listener.Position));
             pitch = (1.0f / speedOfSound) * pan;

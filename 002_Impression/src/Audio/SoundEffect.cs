@@ -142,9 +142,15 @@ namespace Impression.Audio
 
         private void Initialize(byte[] buffer, int offset, int count, int sampleRate, AudioChannels channels, int loopStart, int loopLength)
         {
-            // Keeps the caller's array itself, not a copy. Any audio that is not stereo is treated
-            // as 16-bit mono.
+            // Keeps the caller's array itself when the sound starts at its first byte; a slice
+            // further in is copied, so that Data starts with the sound. Any audio that is not
+            // stereo is treated as 16-bit mono.
             Data = buffer;
+            if (offset != 0)
+            {
+                Data = new byte[count];
+                Buffer.BlockCopy(buffer, offset, Data, 0, count);
+            }
             Format = (channels == AudioChannels.Stereo) ? ALFormat.Stereo16 : ALFormat.Mono16;
             Rate = sampleRate;
             Size = count;
@@ -184,6 +190,9 @@ namespace Impression.Audio
                 var sei = new SoundEffectInstance(this, true)
                     {Volume = volume, Pitch = pitch, Pan = pan};
 
+                // References to instances already collected are dropped, so the list does not
+                // grow with every Play.
+                _weakReferences.RemoveAll(weakReference => !weakReference.IsAlive);
                 _weakReferences.Add(new WeakReference(sei));
 
                 // Every access to the shared list takes its lock, because OnUpdate and OnDispose
