@@ -299,10 +299,12 @@ namespace Impression
         {
             if (dispose && !_disposed)
             {
-                // Only the device service is removed here, and only when this instance is the one
-                // registered.
+                // Both services are removed here, each only when this instance is the one
+                // registered, so that the game can take a new manager.
                 if (_game != null && _game.Services.GetService(typeof(IGraphicsDeviceService)) == this)
                     _game.Services.RemoveService(typeof(IGraphicsDeviceService));
+                if (_game != null && _game.Services.GetService(typeof(IGraphicsDeviceManager)) == this)
+                    _game.Services.RemoveService(typeof(IGraphicsDeviceManager));
 
                 // Disposing is raised while the device still exists; Disposed after it is gone.
                 OnDeviceDisposing();

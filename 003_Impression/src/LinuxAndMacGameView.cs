@@ -16,10 +16,16 @@ namespace Impression
         bool _fullScreen;
 
         NativeWindow _form;
+        // Kept apart from the border, which fullscreen hides. The window starts resizable.
+        bool _allowUserResizing = true;
         public override bool AllowUserResizing
         {
-            get { return _form.WindowBorder == WindowBorder.Resizable; }
-            set { _form.WindowBorder = value ? WindowBorder.Resizable : WindowBorder.Fixed; }
+            get { return _allowUserResizing; }
+            set
+            {
+                _allowUserResizing = value;
+                _form.WindowBorder = value ? WindowBorder.Resizable : WindowBorder.Fixed;
+            }
         }
 
         public override Rectangle ClientBounds
@@ -90,7 +96,7 @@ namespace Impression
             }
             else
             {
-                // Returning to windowed keeps the resizable setting read from the current border.
+                // Returning to windowed restores the border that AllowUserResizing asks for.
                 _form.WindowBorder = AllowUserResizing ? WindowBorder.Resizable : WindowBorder.Fixed;
                 _form.WindowState = WindowState.Normal;
             }
