@@ -41,7 +41,16 @@ namespace Impression.Tests
 
             texture.SetData(0, region, new[] { -1, -2, -3, -4, -5, -6 }, 0, 6);
             texture.GetData(back);
-            Assert.Equal(new[] { pixels[0], pixels[1], pixels[2], pixels[3], pixels[4], -1, -2, -3, pixels[8], -4, -5, -6 }, back);
+            int[] written = { pixels[0], pixels[1], pixels[2], pixels[3], pixels[4], -1, -2, -3, pixels[8], -4, -5, -6 };
+            Assert.Equal(written, back);
+
+            // A start index leaves the elements before it as they were.
+            var shifted = new int[14];
+            texture.GetData(shifted, 2, 12);
+            Assert.Equal(new[] { 0, 0 }.Concat(written), shifted);
+            var shiftedPart = new int[8];
+            texture.GetData(0, region, shiftedPart, 2, 6);
+            Assert.Equal(new[] { 0, 0, -1, -2, -3, -4, -5, -6 }, shiftedPart);
 
             var mipmapped = new Texture2D(graphics.GraphicsDevice, 256, 100, true, SurfaceFormat.Color);
             Assert.Equal(9, mipmapped.LevelCount);
@@ -54,6 +63,10 @@ namespace Impression.Tests
             var largeBack = new int[large.Length];
             mipmapped.GetData(largeBack);
             Assert.Equal(large, largeBack);
+            // The reset replays the whole upload and then the region written over it.
+            var afterReset = new int[12];
+            texture.GetData(afterReset);
+            Assert.Equal(written, afterReset);
         }
 
         [Fact]
@@ -159,7 +172,8 @@ namespace Impression.Tests
         [Fact]
         public void TextureCubeFacesKeepTheirOwnData()
         {
-            var cube = new TextureCube(CreateGraphics(new Game()).GraphicsDevice, 4, false, SurfaceFormat.Color);
+            var graphics = CreateGraphics(new Game());
+            var cube = new TextureCube(graphics.GraphicsDevice, 4, false, SurfaceFormat.Color);
             for (int face = 0; face < 6; face++)
                 cube.SetData((CubeMapFace)face, Pixels(16, face * 16));
 
@@ -180,6 +194,28 @@ namespace Impression.Tests
                 expected[6] = -1; expected[7] = -2; expected[10] = -3; expected[11] = -4; expected[14] = -5; expected[15] = -6;
                 Assert.Equal(expected, back);
             }
+
+            // A start index leaves the elements before it as they were.
+            var shifted = new int[8];
+            cube.GetData(CubeMapFace.NegativeZ, 0, region, shifted, 2, 6);
+            Assert.Equal(new[] { 0, 0 }.Concat(regionData), shifted);
+
+            // After a reset a face holds each level written to it, and a face never written keeps
+            // its full size.
+            var mipmapped = new TextureCube(graphics.GraphicsDevice, 4, true, SurfaceFormat.Color);
+            mipmapped.SetData(CubeMapFace.PositiveX, Pixels(16, 0));
+            mipmapped.SetData(CubeMapFace.PositiveX, 1, null, Pixels(4, 100), 0, 4);
+            graphics.ApplyChanges();
+            var level0 = new int[18];
+            mipmapped.GetData(CubeMapFace.PositiveX, level0, 2, 16);
+            Assert.Equal(new[] { 0, 0 }.Concat(Pixels(16, 0)), level0);
+            var level1 = new int[4];
+            mipmapped.GetData(CubeMapFace.PositiveX, 1, null, level1, 0, 4);
+            Assert.Equal(Pixels(4, 100), level1);
+            int width;
+            GL.BindTexture(TextureTarget.TextureCubeMap, mipmapped.GLTextureHandle);
+            GL.GetTexLevelParameter(TextureTarget.TextureCubeMapNegativeZ, 0, GetTextureParameter.TextureWidth, out width);
+            Assert.Equal(4, width);
         }
 
         [Fact]
@@ -226,33 +262,41 @@ namespace Impression.Tests
             CreateGraphics(game);
             // Red, green, blue and white solid blocks: code 0 everywhere gives colour 0.
             ushort[] colors = { 0xF800, 0x07E0, 0x001F, 0xFFFF };
-            game.Content.RootDirectory = ContentTests.WriteAsset("dxt1levels", typeof(Texture2D), w =>
+            // Dxt1a is read as Dxt1 is.
+            SurfaceFormat[] formats = { SurfaceFormat.Dxt1, SurfaceFormat.Dxt1a };
+            foreach (SurfaceFormat format in formats)
             {
-                w.Write((int)SurfaceFormat.Dxt1); w.Write(8); w.Write(8); w.Write(4);
-                for (int level = 0; level < 4; level++)
+                game.Content.RootDirectory = ContentTests.WriteAsset(format + "levels", typeof(Texture2D), w =>
                 {
-                    int blocks = level == 0 ? 4 : 1;
-                    w.Write(blocks * 8);
-                    for (int i = 0; i < blocks; i++)
+                    w.Write((int)format); w.Write(8); w.Write(8); w.Write(4);
+                    for (int level = 0; level < 4; level++)
                     {
-                        w.Write(colors[level]); w.Write((ushort)0); w.Write(0u);
+                        int blocks = level == 0 ? 4 : 1;
+                        w.Write(blocks * 8);
+                        for (int i = 0; i < blocks; i++)
+                        {
+                            w.Write(colors[level]); w.Write((ushort)0); w.Write(0u);
+                        }
                     }
-                }
-            });
+                });
+            }
 
             // The device's extension list, as GraphicsCapabilities keeps it, without S3TC or DXT1.
             var extensions = typeof(GraphicsCapabilities).GetField("_extensions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             extensions.SetValue(null, string.Empty);
             try
             {
-                var texture = game.Content.Load<Texture2D>("dxt1levels");
-                Assert.Equal(SurfaceFormat.Color, texture.SurfaceFormat);
-                var level1 = new Color[16];
-                var level3 = new Color[1];
-                texture.GetData(1, null, level1, 0, 16);
-                texture.GetData(3, null, level3, 0, 1);
-                Assert.All(level1, c => Assert.Equal(new Color(0, 1, 0, 1), c));
-                Assert.Equal(new Color(1, 1, 1, 1), level3[0]);
+                foreach (SurfaceFormat format in formats)
+                {
+                    var texture = game.Content.Load<Texture2D>(format + "levels");
+                    Assert.Equal(SurfaceFormat.Color, texture.SurfaceFormat);
+                    var level1 = new Color[16];
+                    var level3 = new Color[1];
+                    texture.GetData(1, null, level1, 0, 16);
+                    texture.GetData(3, null, level3, 0, 1);
+                    Assert.All(level1, c => Assert.Equal(new Color(0, 1, 0, 1), c));
+                    Assert.Equal(new Color(1, 1, 1, 1), level3[0]);
+                }
             }
             finally
             {

@@ -82,7 +82,9 @@ namespace Impression.Content
                     int levelHeight = Math.Max(height >> level, 1);
                     switch (format)
                     {
+                        // Dxt1a blocks are Dxt1 blocks whose three-colour mode gives transparency.
                         case Graphics.SurfaceFormat.Dxt1:
+                        case Graphics.SurfaceFormat.Dxt1a:
                             data = DxtDecoder.DecodeDxt1(data, levelWidth, levelHeight);
                             // The upload length comes from the decoded array, because it differs
                             // from the compressed size read from the stream.

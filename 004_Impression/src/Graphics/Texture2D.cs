@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using Impression.Content;
@@ -22,11 +23,10 @@ namespace Impression.Graphics
 		private PixelType _glPixelType;
 
 		/// <summary>
-		/// Arguments of the most recent SetData call, replayed after a device reset. Data stays
-		/// null until the first SetData, which tells the reset path to allocate empty storage
-		/// instead.
+		/// Arguments of the SetData calls, in the order they were made, replayed after a device
+		/// reset. A call drops the earlier ones that it writes over entirely.
 		/// </summary>
-		private Texture2DData _texture2DData;
+		private List<Texture2DData> _texture2DData = new List<Texture2DData>();
 
 		/// <summary>
 		/// Width of the texture in pixels
@@ -173,19 +173,16 @@ namespace Impression.Graphics
 		}
 
 		/// <summary>
-		/// Replays only the last recorded upload, so regions written by earlier SetData calls are
-		/// not restored.
+		/// Allocates empty storage as at creation, then replays every recorded upload in order, so
+		/// regions written by SetData are restored too.
 		/// </summary>
 		protected override void OnGraphicsDeviceResetting()
 		{
 			base.OnGraphicsDeviceResetting();
-			if (_texture2DData.Data != null)
+			GenerateEmpty();
+			foreach (Texture2DData texture2DData in _texture2DData)
 			{
-				SetDataInternal(_texture2DData.StartBytes, _texture2DData.Level, _texture2DData.Data, _texture2DData.DataLength, _texture2DData.X, _texture2DData.Y, _texture2DData.W, _texture2DData.H, _texture2DData.UseRegion, _texture2DData.StartIndex, _texture2DData.ElementCount);
-			}
-			else
-			{
-				GenerateEmpty();
+				SetDataInternal(texture2DData.StartBytes, texture2DData.Level, texture2DData.Data, texture2DData.DataLength, texture2DData.X, texture2DData.Y, texture2DData.W, texture2DData.H, texture2DData.UseRegion, texture2DData.StartIndex, texture2DData.ElementCount);
 			}
 		}
 
@@ -306,19 +303,24 @@ namespace Impression.Graphics
 					}
 				}
 			}
-			SetDataInternal(num, level, data, data.Length, num2, num3, num4, num5, bounds.HasValue, startIndex, elementCount);
-			_texture2DData.StartBytes = num;
-			_texture2DData.Level = level;
+			// The data's length in bytes, as startBytes is.
+			SetDataInternal(num, level, data, data.Length * typeSize, num2, num3, num4, num5, bounds.HasValue, startIndex, elementCount);
+			// A whole level writes over every earlier upload to it, a region over the same region.
+			_texture2DData.RemoveAll(d => d.Level == level && (!bounds.HasValue || d.UseRegion && d.X == num2 && d.Y == num3 && d.W == num4 && d.H == num5));
+			Texture2DData value = new Texture2DData();
+			value.StartBytes = num;
+			value.Level = level;
 			// The array is kept by reference, so later edits to it are what a reset replays.
-			_texture2DData.Data = data;
-			_texture2DData.DataLength = data.Length;
-			_texture2DData.X = num2;
-			_texture2DData.Y = num3;
-			_texture2DData.W = num4;
-			_texture2DData.H = num5;
-			_texture2DData.UseRegion = bounds.HasValue;
-			_texture2DData.StartIndex = startIndex;
-			_texture2DData.ElementCount = elementCount;
+			value.Data = data;
+			value.DataLength = data.Length * typeSize;
+			value.X = num2;
+			value.Y = num3;
+			value.W = num4;
+			value.H = num5;
+			value.UseRegion = bounds.HasValue;
+			value.StartIndex = startIndex;
+			value.ElementCount = elementCount;
+			_texture2DData.Add(value);
 		}
 
 		/// <summary>
@@ -357,15 +359,16 @@ namespace Impression.Graphics
 			GraphicsExtensions.CheckArrayBounds(data, startIndex, elementCount);
 			FrameworkDispatcher.Invoke(delegate
 			{
+				int currentTexture = GraphicsExtensions.GetGLBoundTexture2D();
 				GL.BindTexture(TextureTarget.Texture2D, GLTextureHandle);
 				if (_glPixelFormat == (PixelFormat)All.CompressedTextureFormats)
 				{
 					throw new NotImplementedException();
 				}
 				// With bounds, the whole level is read into a buffer of the level's own size, and
-				// the rectangle is copied out row by row with a stride of bounds.Width. For
-				// bounds (2,1,3,2) on an 8-wide level, data[0..2] comes from array[10..12] and
-				// data[3..5] from array[18..20].
+				// the rectangle is copied out row by row with a stride of bounds.Width, into data
+				// from startIndex on. For bounds (2,1,3,2) on an 8-wide level, data[0..2] comes
+				// from array[10..12] and data[3..5] from array[18..20].
 				if (bounds.HasValue)
 				{
 					int levelWidth = Math.Max(_width >> level, 1);
@@ -377,7 +380,7 @@ namespace Impression.Graphics
 					{
 						for (int j = bounds.Value.X; j < bounds.Value.X + bounds.Value.Width; j++)
 						{
-							data[num * bounds.Value.Width + num2] = array[i * levelWidth + j];
+							data[startIndex + num * bounds.Value.Width + num2] = array[i * levelWidth + j];
 							num2++;
 						}
 						num++;
@@ -386,8 +389,14 @@ namespace Impression.Graphics
 				}
 				else
 				{
-					GL.GetTexImage(TextureTarget.Texture2D, level, _glPixelFormat, _glPixelType, data);
+					// Without bounds, the whole level is read into a buffer of its own byte size,
+					// and up to elementCount elements of it are copied into data from startIndex on.
+					int typeSize = Marshal.SizeOf(typeof(T));
+					T[] array = new T[(Math.Max(_width >> level, 1) * Math.Max(_height >> level, 1) * GraphicsExtensions.GetTypeSize(SurfaceFormat) + typeSize - 1) / typeSize];
+					GL.GetTexImage(TextureTarget.Texture2D, level, _glPixelFormat, _glPixelType, array);
+					Array.Copy(array, 0, data, startIndex, Math.Min(elementCount, array.Length));
 				}
+				GL.BindTexture(TextureTarget.Texture2D, currentTexture);
 			});
 		}
 

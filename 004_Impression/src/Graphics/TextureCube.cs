@@ -11,10 +11,10 @@ namespace Impression.Graphics
 	public class TextureCube : Texture
 	{
 		/// <summary>
-		/// Last SetData arguments for each face, replayed after a device reset. Empty until the
-		/// first SetData, which then adds an entry for all six faces.
+		/// SetData arguments for each face, in the order they were made, replayed after a device
+		/// reset. Empty until the first SetData, which then adds a list for all six faces.
 		/// </summary>
-		private Dictionary<CubeMapFace, Texture2DData> _texture2DDataCollection = new Dictionary<CubeMapFace, Texture2DData>();
+		private Dictionary<CubeMapFace, List<Texture2DData>> _texture2DDataCollection = new Dictionary<CubeMapFace, List<Texture2DData>>();
 
 		internal int _size;
 
@@ -141,19 +141,19 @@ namespace Impression.Graphics
 		protected override void OnGraphicsDeviceResetting()
 		{
 			base.OnGraphicsDeviceResetting();
-			// Once any face has been set, all six entries exist, so the indexer cannot miss. Each
-			// face replays only its own latest upload.
+			// Every face gets empty storage as at creation. Once any face has been set, all six
+			// lists exist, so the indexer cannot miss, and each face replays its own uploads in
+			// order.
+			GenerateEmpty();
 			if (_texture2DDataCollection.Count > 0)
 			{
 				for (int num = 0; num < 6; num++)
 				{
-					Texture2DData texture2DData = _texture2DDataCollection[(CubeMapFace)num];
-					SetDataInternal((CubeMapFace)num, texture2DData.StartBytes, texture2DData.Level, texture2DData.Data, texture2DData.DataLength, texture2DData.X, texture2DData.Y, texture2DData.W, texture2DData.H, texture2DData.UseRegion, texture2DData.StartIndex, texture2DData.ElementCount);
+					foreach (Texture2DData texture2DData in _texture2DDataCollection[(CubeMapFace)num])
+					{
+						SetDataInternal((CubeMapFace)num, texture2DData.StartBytes, texture2DData.Level, texture2DData.Data, texture2DData.DataLength, texture2DData.X, texture2DData.Y, texture2DData.W, texture2DData.H, texture2DData.UseRegion, texture2DData.StartIndex, texture2DData.ElementCount);
+					}
 				}
-			}
-			else
-			{
-				GenerateEmpty();
 			}
 		}
 
@@ -275,24 +275,26 @@ namespace Impression.Graphics
 					}
 				}
 			}
-			SetDataInternal(face, num, level, data, data.Length, num2, num3, num4, num5, bounds.HasValue, startIndex, elementCount);
-			// The first upload to any face creates default entries for all six, so the reset path
+			// The data's length in bytes, as startBytes is.
+			SetDataInternal(face, num, level, data, data.Length * typeSize, num2, num3, num4, num5, bounds.HasValue, startIndex, elementCount);
+			// The first upload to any face creates empty lists for all six, so the reset path
 			// can index every face.
 			if (_texture2DDataCollection.Count <= 0)
 			{
 				for (int i = 0; i < 6; i++)
 				{
-					_texture2DDataCollection.Add((CubeMapFace)i, default(Texture2DData));
+					_texture2DDataCollection.Add((CubeMapFace)i, new List<Texture2DData>());
 				}
 			}
-			// Texture2DData is a struct, so the entry is copied out, changed and written back.
-			// Editing the copy alone would leave the dictionary unchanged.
-			Texture2DData value = _texture2DDataCollection[face];
+			// A whole level writes over every earlier upload to it, a region over the same region.
+			List<Texture2DData> uploads = _texture2DDataCollection[face];
+			uploads.RemoveAll(d => d.Level == level && (!bounds.HasValue || d.UseRegion && d.X == num2 && d.Y == num3 && d.W == num4 && d.H == num5));
+			Texture2DData value = new Texture2DData();
 			value.StartBytes = num;
 			value.Level = level;
 			// Held by reference, so later edits to the array are what a reset replays.
 			value.Data = data;
-			value.DataLength = data.Length;
+			value.DataLength = data.Length * typeSize;
 			value.X = num2;
 			value.Y = num3;
 			value.W = num4;
@@ -300,7 +302,7 @@ namespace Impression.Graphics
 			value.UseRegion = bounds.HasValue;
 			value.StartIndex = startIndex;
 			value.ElementCount = elementCount;
-			_texture2DDataCollection[face] = value;
+			uploads.Add(value);
 		}
 
 		public void GetData<T>(CubeMapFace face, T[] data) where T : struct
@@ -319,6 +321,7 @@ namespace Impression.Graphics
 			FrameworkDispatcher.Invoke(delegate
 			{
 				TextureTarget gLCubeFace = GraphicsExtensions.GetGLCubeFace(face);
+				int currentTexture = GraphicsExtensions.GetGLBoundTextureCube();
 				GL.BindTexture(TextureTarget.TextureCubeMap, GLTextureHandle);
 				if (_glPixelFormat == (PixelFormat)All.CompressedTextureFormats)
 				{
@@ -327,7 +330,8 @@ namespace Impression.Graphics
 				if (bounds.HasValue)
 				{
 					// Reads the whole face at this level into a buffer of its own size and copies
-					// the bounded rectangle out row by row, with a stride of bounds.Width.
+					// the bounded rectangle out row by row, with a stride of bounds.Width, into
+					// data from startIndex on.
 					int levelSize = Math.Max(Size >> level, 1);
 					T[] array = new T[levelSize * levelSize];
 					GL.GetTexImage(gLCubeFace, level, _glPixelFormat, _glPixelType, array);
@@ -337,7 +341,7 @@ namespace Impression.Graphics
 					{
 						for (int j = bounds.Value.X; j < bounds.Value.X + bounds.Value.Width; j++)
 						{
-							data[num * bounds.Value.Width + num2] = array[i * levelSize + j];
+							data[startIndex + num * bounds.Value.Width + num2] = array[i * levelSize + j];
 							num2++;
 						}
 						num++;
@@ -346,8 +350,15 @@ namespace Impression.Graphics
 				}
 				else
 				{
-					GL.GetTexImage(gLCubeFace, level, _glPixelFormat, _glPixelType, data);
+					// Reads the whole face at this level into a buffer of its own byte size and
+					// copies up to elementCount elements of it into data from startIndex on.
+					int levelSize = Math.Max(Size >> level, 1);
+					int typeSize = Marshal.SizeOf(typeof(T));
+					T[] array = new T[(levelSize * levelSize * GraphicsExtensions.GetTypeSize(SurfaceFormat) + typeSize - 1) / typeSize];
+					GL.GetTexImage(gLCubeFace, level, _glPixelFormat, _glPixelType, array);
+					Array.Copy(array, 0, data, startIndex, Math.Min(elementCount, array.Length));
 				}
+				GL.BindTexture(TextureTarget.TextureCubeMap, currentTexture);
 			});
 		}
 
